@@ -19,7 +19,7 @@ namespace Grain_Safe_Data_Manager
             // Append creates the file if it is missing, so exporting twice to one path stacks both
             // blocks in the same file.
             FileStream fileStream = new FileStream(filename, FileMode.Append);
-            StreamWriter wr = new StreamWriter(fileStream);
+            using StreamWriter wr = new StreamWriter(fileStream);
 
             //print serial and storage number
             strBuilder.AppendFormat("SN: {0:00000000000},Storage No. {1:00}\r\n\r\n", PO.properties.serialNumber, PO.properties.storageNumber);
@@ -116,7 +116,7 @@ namespace Grain_Safe_Data_Manager
         {
             StringBuilder strBuilder = new StringBuilder();
             FileStream fileStream = new FileStream(filename, FileMode.Append);
-            StreamWriter wr = new StreamWriter(fileStream);
+            using StreamWriter wr = new StreamWriter(fileStream);
 
             //print serial and storage number
             strBuilder.AppendFormat("SN: {0:00000000000},Storage No. {1:00}\r\n\r\n", PO.properties.serialNumber, PO.properties.storageNumber);
@@ -210,7 +210,7 @@ namespace Grain_Safe_Data_Manager
         {
             StringBuilder strBuilder = new StringBuilder();
             FileStream fileStream = new FileStream(filename, FileMode.Append);
-            StreamWriter wr = new StreamWriter(fileStream);
+            using StreamWriter wr = new StreamWriter(fileStream);
 
             //print serial and storage number
             strBuilder.AppendFormat("SN: {0:00000000000},Storage No. {1:00},", PO.properties.serialNumber, PO.properties.storageNumber);

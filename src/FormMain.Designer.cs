@@ -102,7 +102,7 @@ namespace Grain_Safe_Data_Manager
             // openFileDialog1
             // 
             this.openFileDialog1.FileName = "open";
-            this.openFileDialog1.Filter = "\"Binary Data Files|*.bin|Comma Separated Values Files|*.csv\"";
+            this.openFileDialog1.Filter = "Binary Data Files|*.bin|Comma Separated Values Files|*.csv";
             this.openFileDialog1.Title = "Open a Grain Safe Data File";
             // 
             // saveFileDialog1

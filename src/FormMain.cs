@@ -79,26 +79,32 @@ namespace Grain_Safe_Data_Manager
         // open a file
         public void openFileToolStripMenuItem_Click(object sender, EventArgs e)
         {
+            // A load still running reads temp.bin and fills PO.dt, so no new file is taken until
+            // it completes.
+            if (backgroundWorker1.IsBusy)
+            {
+                return;
+            }
+
             // The worker reads this working copy in the current directory, never the chosen file
             // itself.
             PO.filename = "temp.bin";
 
-            // The dialog result is not checked; the test below goes by FileName. FileName starts
-            // as "open" from the designer, so nothing happens until a .bin file has been chosen.
-            // After Cancel, FileName keeps the previous choice.
-            openFileDialog1.ShowDialog();
-
+            // Cancel leaves everything as it was. FileName starts as "open" from the designer, so
+            // nothing happens until a .bin file has been chosen.
             // EndsWith here is case-sensitive, so a name ending in ".BIN" is ignored.
-            if (openFileDialog1.FileName.EndsWith("bin"))                           // if the file is binary
+            if (openFileDialog1.ShowDialog() == DialogResult.OK && openFileDialog1.FileName.EndsWith("bin"))    // if the file is binary
             {
                 // Overwriting lets each open replace the previous working copy.
                 File.Copy(openFileDialog1.FileName, "temp.bin", true);              // move it to a temporary file
+                // The copy keeps a read-only attribute, which would stop the worker opening it and
+                // the next copy over it.
+                File.SetAttributes("temp.bin", System.IO.FileAttributes.Normal);
 
                 // Clearing the rows here means a file rejected by the record-size check leaves an
                 // empty table rather than the old data.
                 PO.dt.Clear();                                                      // clear the data table
 
-                // RunWorkerAsync throws InvalidOperationException if a load is still running.
                 backgroundWorker1.RunWorkerAsync();                               // process that file
             }
             else
@@ -399,9 +405,9 @@ namespace Grain_Safe_Data_Manager
             {
                 // The file is opened with the default ReadWrite access. A file shorter than the
                 // header makes the reads below throw EndOfStreamException, which BackgroundWorker
-                // passes to RunWorkerCompleted.
+                // passes to RunWorkerCompleted; the using closes the file then too.
                 FileStream fs = new FileStream(PO.filename, FileMode.Open);
-                BinaryReader br = new BinaryReader(fs);
+                using BinaryReader br = new BinaryReader(fs);
 
                 PO.properties.fileType = br.ReadInt32();
                 PO.properties.serialNumber = br.ReadUInt64();
@@ -881,9 +887,14 @@ namespace Grain_Safe_Data_Manager
         private void backgroundWorker1_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             // Runs after every end of DoWork, including an early return or an exception, so the
-            // chart is rebuilt from whatever PO holds at that point.
+            // chart is rebuilt from whatever PO holds at that point. An exception is then shown.
             displayChart();
             progressBar1.Value = 0;
+
+            if (e.Error != null)
+            {
+                MessageBox.Show(e.Error.Message);
+            }
         }
     }
 }

@@ -85,6 +85,41 @@ namespace Grain_Safe_Data_Manager.Tests
             }
         }
 
+        [Fact]
+        public void Open_after_a_failed_load_loads_the_next_file()
+        {
+            using (FormMain form = Start())
+            {
+                string path = WriteBin(0, 138);
+                byte[] bytes = File.ReadAllBytes(path);
+                bytes[24 + 138 + 4] = 13;                       // month of the second record
+                File.WriteAllBytes("bad.bin", bytes);
+
+                Open(form, Path.GetFullPath("bad.bin"), fails: true);
+                Open(form, path);
+                Assert.Equal(3, Get<PropertiesObject>(form, "PO").dt.Rows.Count);
+            }
+        }
+
+        [Fact]
+        public void Open_while_a_load_runs_takes_no_second_file()
+        {
+            using (FormMain form = Start())
+            {
+                ManualResetEvent loading = new ManualResetEvent(false);
+                Get<BackgroundWorker>(form, "backgroundWorker1").DoWork += (s, e) => loading.WaitOne();
+                Open(form, WriteBin(0, 138), whileLoading: () =>
+                {
+                    Choose(form, "openFileDialog1", WriteBin(2, 226), "openFileToolStripMenuItem");
+                    loading.Set();
+                });
+
+                PropertiesObject PO = Get<PropertiesObject>(form, "PO");
+                Assert.Equal(0, PO.properties.fileType);
+                Assert.Equal(3, PO.dt.Rows.Count);
+            }
+        }
+
         [Theory]
         [InlineData(0, "SN: 12345678901,Storage No. 07")]
         [InlineData(2, "SN: 12345678901,Storage No. 07")]
@@ -188,34 +223,46 @@ namespace Grain_Safe_Data_Manager.Tests
         static void Choose(FormMain form, string dialog, string fileName, string menuItem)
         {
             Get<FileDialog>(form, dialog).FileName = Path.GetFullPath(fileName);
-            using (var timer = new System.Windows.Forms.Timer { Interval = 50 })
+            using (Accepting())
             {
-                timer.Tick += (s, e) =>
-                {
-                    Form shown = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.AcceptButton != null);
-                    if (shown != null)
-                    {
-                        timer.Stop();
-                        shown.AcceptButton.PerformClick();
-                    }
-                };
-                timer.Start();
                 Get<ToolStripMenuItem>(form, menuItem).PerformClick();
             }
         }
 
-        // Opens the file from the menu and waits for the load to complete without an error.
-        static void Open(FormMain form, string path)
+        // A started timer that accepts the next dialog or message box shown.
+        static System.Windows.Forms.Timer Accepting()
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                Form shown = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.AcceptButton != null);
+                if (shown != null)
+                {
+                    timer.Stop();
+                    shown.AcceptButton.PerformClick();
+                }
+            };
+            timer.Start();
+            return timer;
+        }
+
+        // Opens the file from the menu, runs whileLoading and waits for the load to complete,
+        // accepting the message that a failed load shows.
+        static void Open(FormMain form, string path, bool fails = false, Action whileLoading = null)
         {
             RunWorkerCompletedEventArgs completed = null;
             Get<BackgroundWorker>(form, "backgroundWorker1").RunWorkerCompleted += (s, e) => completed = e;
             Choose(form, "openFileDialog1", path, "openFileToolStripMenuItem");
-            for (DateTime end = DateTime.Now.AddSeconds(10); completed == null && DateTime.Now < end; Thread.Sleep(10))
+            whileLoading?.Invoke();
+            using (Accepting())
             {
-                Application.DoEvents();
+                for (DateTime end = DateTime.Now.AddSeconds(10); completed == null && DateTime.Now < end; Thread.Sleep(10))
+                {
+                    Application.DoEvents();
+                }
             }
             Assert.NotNull(completed);
-            Assert.Null(completed.Error);
+            Assert.Equal(fails, completed.Error != null);
         }
 
         static T Get<T>(object owner, string field)
