@@ -95,7 +95,7 @@ namespace Grain_Safe_Data_Manager.Tests
                 bytes[24 + 138 + 4] = 13;                       // month of the second record
                 File.WriteAllBytes("bad.bin", bytes);
 
-                Open(form, Path.GetFullPath("bad.bin"), fails: true);
+                Open(form, "bad.bin", fails: true);
                 Open(form, path);
                 Assert.Equal(3, Get<PropertiesObject>(form, "PO").dt.Rows.Count);
             }
