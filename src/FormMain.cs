@@ -394,7 +394,7 @@ namespace Grain_Safe_Data_Manager
         private void backgroundWorker1_DoWork(object sender, DoWorkEventArgs e)
         {
             byte[] b;
-            string temp;
+            string grainType;
             long progressInterval = 0;
             int progressValue = 0;
 
@@ -670,8 +670,8 @@ namespace Grain_Safe_Data_Manager
                         // code page. Trim removes NULs at both ends only, so a NUL inside the text
                         // stays.
                         b = br.ReadBytes(20);
-                        temp = System.Text.Encoding.Default.GetString(b);
-                        temp = temp.Trim('\0');
+                        grainType = System.Text.Encoding.Default.GetString(b);
+                        grainType = grainType.Trim('\0');
 
                         startWeight = br.ReadUInt32();
                         estimatedMoisture = br.ReadDouble();
@@ -697,7 +697,7 @@ namespace Grain_Safe_Data_Manager
                                     setPointAutoProtect,
                                     RHOverride,
                                     setPointRH,
-                                    temp,
+                                    grainType,
                                     startWeight,
                                     estimatedMoisture,
                                     setPointMoisture,
@@ -768,8 +768,8 @@ namespace Grain_Safe_Data_Manager
                         // ahead of the alarm and fan flags. The grain text still follows the
                         // generator times, as in type 2.
                         b = br.ReadBytes(10);
-                        string temp2 = System.Text.Encoding.Default.GetString(b);
-                        temp2 = temp2.Trim('\0');
+                        string storageName = System.Text.Encoding.Default.GetString(b);
+                        storageName = storageName.Trim('\0');
 
                         alarmState = br.ReadBoolean();
                         fanState = br.ReadBoolean();
@@ -798,8 +798,8 @@ namespace Grain_Safe_Data_Manager
                         genCoolTime = br.ReadUInt32();
 
                         b = br.ReadBytes(20);
-                        temp = System.Text.Encoding.Default.GetString(b);
-                        temp = temp.Trim('\0');
+                        grainType = System.Text.Encoding.Default.GetString(b);
+                        grainType = grainType.Trim('\0');
 
                         startWeight = br.ReadUInt32();
                         estimatedMoisture = br.ReadDouble();
@@ -817,7 +817,7 @@ namespace Grain_Safe_Data_Manager
                         DateTime dateTime = new DateTime(year, month, day, hour, minute, second);
 
                         PO.dt.Rows.Add(dateTime,
-                                    temp2,
+                                    storageName,
                                     FileData.GetModeString(mode, subMode),
                                     ambientDryBulbTemp,
                                     ambientRH,
@@ -830,7 +830,7 @@ namespace Grain_Safe_Data_Manager
                                     setPointAutoProtect,
                                     RHOverride,
                                     setPointRH,
-                                    temp,
+                                    grainType,
                                     startWeight,
                                     estimatedMoisture,
                                     setPointMoisture,
@@ -855,7 +855,7 @@ namespace Grain_Safe_Data_Manager
                         // name.
                         if(i == PO.properties.numberOfRecords-1)
                         {
-                            PO.properties.storageName = temp2;
+                            PO.properties.storageName = storageName;
                         }
 
                     }
